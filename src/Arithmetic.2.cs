@@ -6,6 +6,9 @@ public partial class Arithmetic
 {
     private sealed partial class NodeCursor : CountSource
     {
+        private List<ExceptionBlock> items = new List<ExceptionBlock>();
+        private Stack<int> depths = new Stack<int>();
+
         /// <summary>
         /// Pushes the index of every block whose primary matches, in list order. PopNode therefore
         /// returns the last matching block first.
@@ -258,6 +261,11 @@ public partial class Arithmetic
     {
         private StackValue inner;
 
+        public FieldValueWrapper(StackValue value)
+        {
+            inner = value;
+        }
+
         public override void WriteField(FieldInfo field, object value)
         {
             inner.WriteField(field, value);
@@ -295,6 +303,11 @@ public partial class Arithmetic
     private sealed partial class DoubleValue : IntegralValue
     {
         private double number;
+
+        public DoubleValue(double value)
+        {
+            number = value;
+        }
 
         public override char ToChar()
         {
@@ -503,7 +516,7 @@ public partial class Arithmetic
     private sealed partial class CodeBuilder : CountSource
     {
         private int position;
-        private List<StackValue> items;
+        private List<StackValue> items = new List<StackValue>();
 
         /// <summary>
         /// Stores the ToNode form, not the item itself. A UInt16Value is kept as an Int32Value.

@@ -14,6 +14,89 @@ public partial class Arithmetic
 			return this.rank;
 		}
 
+		public void SetTag(int flags)
+		{
+			this.rank = flags;
+		}
+
+		public abstract IntegralValue ToNode();
+
+		public virtual Type GetValueType()
+		{
+			return this.GetValue().GetType();
+		}
+
+		// Conversions that a subclass does not override go through ToInt64 or ToDouble.
+		public virtual long ToInt64()
+		{
+			return Convert.ToInt64(this.GetValue());
+		}
+
+		public virtual double ToDouble()
+		{
+			return Convert.ToDouble(this.GetValue());
+		}
+
+		public virtual sbyte ToSByte()
+		{
+			return (sbyte)this.ToInt64();
+		}
+
+		public virtual byte ToByte()
+		{
+			return (byte)this.ToInt64();
+		}
+
+		public virtual short ToInt16()
+		{
+			return (short)this.ToInt64();
+		}
+
+		public virtual ushort ToUInt16()
+		{
+			return (ushort)this.ToInt64();
+		}
+
+		public virtual int ToInt32()
+		{
+			return (int)this.ToInt64();
+		}
+
+		public virtual uint ToUInt32()
+		{
+			return (uint)this.ToInt64();
+		}
+
+		public virtual ulong ToUInt64()
+		{
+			return (ulong)this.ToInt64();
+		}
+
+		public virtual float ToSingle()
+		{
+			return (float)this.ToDouble();
+		}
+
+		public virtual bool ToBoolean()
+		{
+			return this.ToInt64() != 0;
+		}
+
+		public virtual char ToChar()
+		{
+			return (char)this.ToUInt16();
+		}
+
+		public virtual IntPtr ToNativeInt()
+		{
+			return new IntPtr(this.ToInt64());
+		}
+
+		public virtual UIntPtr ToNativeUInt()
+		{
+			return new UIntPtr(this.ToUInt64());
+		}
+
 		public static StackValue ConvertToInt32(StackValue value)
 		{
 			int flags = 0;
@@ -45,6 +128,24 @@ public partial class Arithmetic
 			return field.GetValue(target);
 		}
 
+		public virtual void WriteField(FieldInfo field, object value)
+		{
+			object target = this.GetValue();
+			// As in ReadField, a struct at a native address is read, changed and written back.
+			if (target != null && field.DeclaringType.IsValueType && target.GetType().IsPrimitive)
+			{
+				IntPtr address = this.ToNativeInt();
+				object structure = Marshal.PtrToStructure(address, field.DeclaringType);
+				field.SetValue(structure, value);
+				Marshal.StructureToPtr(structure, address, false);
+				return;
+			}
+			field.SetValue(target, value);
+			// A boxed value type was changed as a copy, so it is stored back.
+			if (target != null && target.GetType().IsValueType)
+				this.SetValue(target);
+		}
+
 		public abstract object GetValue();
 		public abstract void SetValue(object value);
 		public abstract StackValue Copy();
@@ -52,6 +153,13 @@ public partial class Arithmetic
 
 	private sealed partial class SByteValue : StackValue
 	{
+		private sbyte sbyteValue;
+
+		public SByteValue(sbyte value)
+		{
+			this.sbyteValue = value;
+		}
+
 		public override object GetValue()
 		{
 			return this.sbyteValue;
@@ -256,7 +364,7 @@ public partial class Arithmetic
 		public static StackValue NegateValue(StackValue value)
 		{
 			if (IntPtr.Size != 4)
-				return Int64Value.FromUInt64(value);
+				return UInt64Value.WrapAsLong(value);
 			return Int32Value.Normalize(value);
 		}
 
@@ -381,6 +489,13 @@ public partial class Arithmetic
 		private int offset;
 		private byte flag;
 
+		public ByteIntRecord(byte flag, int code, int offset)
+		{
+			this.flag = flag;
+			this.code = code;
+			this.offset = offset;
+		}
+
 		public byte GetFlag()
 		{
 			return this.flag;
@@ -401,6 +516,12 @@ public partial class Arithmetic
 	{
 		private StackValue innerValue;
 		private UIntPtr unsignedPointer;
+
+		public Converter(UIntPtr value)
+		{
+			this.unsignedPointer = value;
+			this.innerValue = FromNativeUInt(this.unsignedPointer);
+		}
 
 		public override long ToInt64()
 		{
@@ -427,7 +548,7 @@ public partial class Arithmetic
 			// otherwise.
 			if (IntPtr.Size != 4)
 				return UInt64Value.WrapAsLong(value);
-			return ConvertOps.NormalizeValue(value);
+			return Int32Value.Normalize(value);
 		}
 
 		public override IntPtr ToNativeInt()
@@ -550,5 +671,205 @@ public partial class Arithmetic
 		}
 
 		private List<ByteIntRecord> entries = new List<ByteIntRecord>();
+	}
+
+	/// <summary>
+	/// A value that the stack holds as it is.
+	/// </summary>
+	private abstract class IntegralValue : StackValue
+	{
+		public override IntegralValue ToNode()
+		{
+			return this;
+		}
+	}
+
+	/// <summary>
+	/// A reference, which stays itself on the stack.
+	/// </summary>
+	private abstract class BoxedValue2 : IntegralValue
+	{
+	}
+
+	private abstract class CountSource
+	{
+		public virtual void SetSlot(int slot)
+		{
+		}
+	}
+
+	private sealed class Int32Value : IntegralValue
+	{
+		private int value;
+
+		public Int32Value(int value)
+		{
+			this.value = value;
+		}
+
+		public override object GetValue()
+		{
+			return this.value;
+		}
+
+		public override void SetValue(object value)
+		{
+			this.value = Convert.ToInt32(value);
+		}
+
+		public override StackValue Copy()
+		{
+			return new Int32Value(this.value);
+		}
+
+		public static StackValue Add(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() + right.ToInt32());
+		}
+
+		public static StackValue Multiply(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() * right.ToInt32());
+		}
+
+		public static StackValue Divide(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() / right.ToInt32());
+		}
+
+		public static StackValue Remainder(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() % right.ToInt32());
+		}
+
+		public static StackValue BitwiseAnd(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() & right.ToInt32());
+		}
+
+		public static StackValue BitwiseNand(StackValue left, StackValue right)
+		{
+			return new Int32Value(~(left.ToInt32() & right.ToInt32()));
+		}
+
+		public static StackValue ShiftLeft(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() << right.ToInt32());
+		}
+
+		public static StackValue ShiftRight(StackValue left, StackValue right)
+		{
+			return new Int32Value(left.ToInt32() >> right.ToInt32());
+		}
+
+		/// <summary>
+		/// Flag 16 means equal, 32 means less and 0 greater, as in DoubleValue.Compare.
+		/// </summary>
+		public static StackValue Compare(StackValue left, StackValue right)
+		{
+			int first = left.ToInt32();
+			int second = right.ToInt32();
+			int flags = 0;
+			if (first == second)
+				flags |= 16;
+			else if (first < second)
+				flags |= 32;
+			return new Int32Value(flags);
+		}
+
+		/// <summary>
+		/// The 32-bit twin of UInt64Value.WrapAsLong: when rank bit 4 is clear, a value above
+		/// int.MaxValue sets flag 2, yet is still converted.
+		/// </summary>
+		public static StackValue Normalize(StackValue value)
+		{
+			ulong number = value.ToUInt64();
+			int flags = 0;
+			if ((value.GetRank() & 4) == 0 && number > int.MaxValue)
+				flags |= 2;
+			StackValue result = new Int32Value((int)number);
+			result.SetTag(flags);
+			return result;
+		}
+	}
+
+	private sealed class Int64Value : IntegralValue
+	{
+		private long value;
+
+		public Int64Value(long value)
+		{
+			this.value = value;
+		}
+
+		public override object GetValue()
+		{
+			return this.value;
+		}
+
+		public override void SetValue(object value)
+		{
+			this.value = Convert.ToInt64(value);
+		}
+
+		public override StackValue Copy()
+		{
+			return new Int64Value(this.value);
+		}
+
+		public static StackValue Add(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() + right.ToInt64());
+		}
+
+		public static StackValue Divide(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() / right.ToInt64());
+		}
+
+		public static StackValue ModuloLong(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() % right.ToInt64());
+		}
+
+		public static StackValue BitwiseNor(StackValue left, StackValue right)
+		{
+			return new Int64Value(~(left.ToInt64() | right.ToInt64()));
+		}
+
+		public static StackValue OrCombine(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() | right.ToInt64());
+		}
+
+		public static StackValue AndComplement(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() & ~right.ToInt64());
+		}
+
+		public static StackValue ShiftLeft(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() << right.ToInt32());
+		}
+
+		public static StackValue ShiftRight(StackValue left, StackValue right)
+		{
+			return new Int64Value(left.ToInt64() >> right.ToInt32());
+		}
+
+		/// <summary>
+		/// Flag 16 means equal, 32 means less and 0 greater, as in DoubleValue.Compare.
+		/// </summary>
+		public static StackValue Compare(StackValue left, StackValue right)
+		{
+			long first = left.ToInt64();
+			long second = right.ToInt64();
+			int flags = 0;
+			if (first == second)
+				flags |= 16;
+			else if (first < second)
+				flags |= 32;
+			return new Int32Value(flags);
+		}
 	}
 }
