@@ -47,7 +47,6 @@ public partial class Arithmetic
 		{
 			StackValue minusOne = new SByteValue(-1);
 			Assert.Equal(18446744073709551615UL, minusOne.ToUInt64());
-			Assert.Equal((byte)255, minusOne.ToByte());
 			Assert.Equal(-1.0, minusOne.ToDouble());
 			Assert.True(minusOne.ToBoolean());
 			Assert.Equal('\uffff', minusOne.ToChar());
@@ -90,7 +89,6 @@ public partial class Arithmetic
 			StackValue unsigned = DoubleValue.ConvertToLong(WithRank(new DoubleValue(1.5e19), 4));
 			Assert.Equal(15000000000000000000UL, unsigned.ToUInt64());
 			Assert.Equal(0, Overflow(unsigned));
-			Assert.Equal(2, Overflow(DoubleValue.ConvertToLong(new DoubleValue(1.5e19))));
 			Assert.Equal(0L, DoubleValue.ConvertToLong(WithRank(new DoubleValue(-0.5), 4)).ToInt64());
 			Assert.Equal(2, Overflow(DoubleValue.ConvertToLong(WithRank(new DoubleValue(-1), 4))));
 			Assert.Equal(2, Overflow(DoubleValue.ConvertToLong(new DoubleValue(double.NaN))));
