@@ -541,7 +541,7 @@ public partial class Arithmetic
         {
             if (index < 0)
             {
-                index += items.Count - 1;
+                index += items.Count;
             }
             return items[index];
         }

@@ -173,11 +173,11 @@ public partial class Arithmetic
 		public static StackValue Widen(StackValue value)
 		{
 			ulong raw = value.ToUInt64();
-			bool isFloating = (value.GetRank() & 4) != 0;
+			bool isUnsigned = (value.GetRank() & 4) != 0;
 			int flags = 0;
-			// The unsigned test flags any raw value above 127: raw 200 sets flag 2 and still
-			// yields (sbyte)200 = -56.
-			if (raw > 127UL || (!isFloating && (sbyte)raw < -128))
+			// Rank bit 4 reads the raw bits as unsigned, otherwise as signed; outside [-128, 127]
+			// sets flag 2 and still truncates: raw 200 yields (sbyte)200 = -56.
+			if (isUnsigned ? raw > 127UL : ((long)raw > 127L || (long)raw < -128L))
 				flags |= 2;
 			StackValue result = new Int32Value((sbyte)raw);
 			// The overflow flag goes on the result as a tag, so callers read it from there.

@@ -110,6 +110,7 @@ public partial class Arithmetic
 			stack.AddItem(new UInt16Value(7));
 			stack.AddItem(reference);
 			Assert.IsType<Int32Value>(stack.GetItem(0));
+			Assert.Same(reference, stack.GetItem(-1));
 			Assert.Same(reference, stack.RemoveLast());
 			Assert.Equal(7, stack.RemoveLast().GetValue());
 			Assert.Throws<ArgumentOutOfRangeException>(() => stack.RemoveLast());

@@ -118,11 +118,11 @@ public partial class Arithmetic
 			Assert.Equal(2, Overflow(native));
 			Assert.Equal(0, Overflow(Converter.WrapValue(new UInt64Value(5))));
 
-			// The unsigned test flags any raw value above 127.
+			// Without rank bit 4 the value is signed: outside [-128, 127] is flagged.
 			StackValue widened = SByteValue.Widen(new Int32Value(200));
 			Assert.Equal(-56, widened.GetValue());
 			Assert.Equal(2, Overflow(widened));
-			Assert.Equal(0, Overflow(SByteValue.Widen(new Int32Value(5))));
+			Assert.Equal(0, Overflow(SByteValue.Widen(new Int32Value(-5))));
 		}
 	}
 }
