@@ -227,12 +227,12 @@ public partial class Arithmetic
             int flags = 0;
             if ((value.GetRank() & 4) != 0)
             {
-                if (number > 65535)
+                if (number > ushort.MaxValue)
                 {
                     flags |= 2;
                 }
             }
-            else if (number > 32767)
+            else if (number > (ulong)short.MaxValue)
             {
                 flags |= 2;
             }
@@ -358,8 +358,8 @@ public partial class Arithmetic
 
         /// <summary>
         /// Converts a double to a 64-bit result, setting tag flag 2 when the value is out of range.
-        /// Line 320 gives the fallback truncation through long. NaN fails every range test and is
-        /// flagged.
+        /// Unless the rank bit 4 path below takes it as ulong, the value truncates through long. NaN
+        /// fails every range test and is flagged.
         /// </summary>
         public static StackValue ConvertToLong(StackValue value)
         {
@@ -371,7 +371,7 @@ public partial class Arithmetic
                 // With rank bit 4 set, (-1, 2^64) is accepted and converted straight to ulong, so
                 // 1.5e19 keeps its value instead of going through long. Fractions such as -0.5
                 // truncate to 0.
-                if (source > -1d && source < 1.8446744073709552E+19)
+                if (source > -1d && source < ulong.MaxValue)
                 {
                     raw = (ulong)source;
                 }
@@ -380,7 +380,7 @@ public partial class Arithmetic
                     flags |= 2;
                 }
             }
-            else if (!(source > -9.223372036854778E+18 && source < 9.223372036854776E+18))
+            else if (!(source > -9.223372036854778E+18 && source < long.MaxValue))
             {
                 flags |= 2;
             }
