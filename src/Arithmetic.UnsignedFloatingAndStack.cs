@@ -311,7 +311,7 @@ public partial class Arithmetic
 
         public override char ToChar()
         {
-            return (char)(ushort)number;
+            return (char)number;
         }
 
         /// <summary>
@@ -405,8 +405,7 @@ public partial class Arithmetic
         /// </summary>
         public override IntPtr ToNativeInt()
         {
-            long value = IntPtr.Size == 4 ? (int)number : (long)number;
-            return new IntPtr(value);
+            return new IntPtr(IntPtr.Size == 4 ? (int)number : (long)number);
         }
 
         public static StackValue Remainder(StackValue left, StackValue right)
@@ -498,8 +497,7 @@ public partial class Arithmetic
 
         public override UIntPtr ToNativeUInt()
         {
-            ulong value = IntPtr.Size == 4 ? (uint)number : (ulong)number;
-            return new UIntPtr(value);
+            return new UIntPtr(IntPtr.Size == 4 ? (uint)number : (ulong)number);
         }
 
         public override float ToSingle()
